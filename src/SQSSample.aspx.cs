@@ -57,10 +57,9 @@ namespace SampleSQSS3
         {
             ListQueuesResponse listQResponse = new ListQueuesResponse();
             listQResponse = objClient.ListQueues(new ListQueuesRequest { QueueNamePrefix = "Z" });
-            ListQueuesResult listQResult = listQResponse.ListQueuesResult;
             QueuesList.Visible = true;
             //Bind Queues List
-            QueuesList.DataSource = listQResult.QueueUrl;
+            QueuesList.DataSource = listQResponse.QueueUrls;
             QueuesList.DataBind();
         }
 
@@ -105,10 +104,8 @@ namespace SampleSQSS3
             //Receive Message
             ReceiveMessageResponse ReceiveMessageResponse = new ReceiveMessageResponse();
             ReceiveMessageResponse = objClient.ReceiveMessage(new ReceiveMessageRequest { QueueUrl = _QueueUrl, MaxNumberOfMessages = 10 });
-            ReceiveMessageResult ReceiveMessageResult = new ReceiveMessageResult();
-            ReceiveMessageResult = ReceiveMessageResponse.ReceiveMessageResult;
             List<Message> MessageList = new List<Message>();
-            MessageList = ReceiveMessageResult.Message;
+            MessageList = ReceiveMessageResponse.Messages;
             foreach (Message msg in MessageList)
             {
                 receivedMessages += msg.Body;

@@ -128,7 +128,7 @@ namespace SampleSQSS3
             {
                 BucketName = "sample-files-bucket",
                 Key = _FileName,
-                ETagToMatch=_ETag
+                EtagToMatch=_ETag
             }))
                 _Response.ResponseStream.CopyTo(tempFileStream);
 
