@@ -10,7 +10,7 @@ namespace SampleSQSS3
 {
     public partial class SQSSample : System.Web.UI.Page
     {
-        private string receiptHandle = string.Empty;
+        private List<string> receiptHandles = new List<string>();
         AmazonSQSClient objClient = new AmazonSQSClient("YOUR_ACCESS_KEY_ID", "YOUR_SECRET_ACCESS_KEY");
 
         protected void Page_Load(object sender, EventArgs e)
@@ -56,7 +56,7 @@ namespace SampleSQSS3
         private void DisplayQueues()
         {
             ListQueuesResponse listQResponse = new ListQueuesResponse();
-            listQResponse = objClient.ListQueues(new ListQueuesRequest { QueueNamePrefix = "Z" });
+            listQResponse = objClient.ListQueues(new ListQueuesRequest());
             QueuesList.Visible = true;
             //Bind Queues List
             QueuesList.DataSource = listQResponse.QueueUrls;
@@ -108,10 +108,10 @@ namespace SampleSQSS3
             MessageList = ReceiveMessageResponse.Messages;
             foreach (Message msg in MessageList)
             {
-                receivedMessages += msg.Body;
-                receiptHandle = msg.ReceiptHandle;
+                receivedMessages += msg.Body + Environment.NewLine;
+                receiptHandles.Add(msg.ReceiptHandle);
             }
-            Session["MessageReceiptHandle"] = receiptHandle;
+            Session["MessageReceiptHandle"] = receiptHandles;
 
             txtReceivedMessage.Text = receivedMessages;
             }
@@ -129,11 +129,20 @@ namespace SampleSQSS3
             if (QueuesList.SelectedIndex > -1)
             {
                 string _QueueUrl = QueuesList.SelectedItem.Value.ToString();
-                //Delete Message
-                DeleteMessageResponse deleteMessageResponse = new DeleteMessageResponse();
-                deleteMessageResponse = objClient.DeleteMessage(new DeleteMessageRequest { QueueUrl = _QueueUrl, ReceiptHandle = Session["MessageReceiptHandle"].ToString() });
-                Response.Write("<script>alert('Message Deleted Successfully!');</script>");
-                txtReceivedMessage.Text = string.Empty;
+                List<string> _ReceiptHandles = Session["MessageReceiptHandle"] as List<string>;
+                if (_ReceiptHandles != null && _ReceiptHandles.Count > 0)
+                {
+                    //Delete Messages
+                    DeleteMessageResponse deleteMessageResponse = new DeleteMessageResponse();
+                    foreach (string _ReceiptHandle in _ReceiptHandles)
+                        deleteMessageResponse = objClient.DeleteMessage(new DeleteMessageRequest { QueueUrl = _QueueUrl, ReceiptHandle = _ReceiptHandle });
+                    Response.Write("<script>alert('Message Deleted Successfully!');</script>");
+                    txtReceivedMessage.Text = string.Empty;
+                }
+                else
+                {
+                    Response.Write("<script>alert('Please receive Messages from Queue first.');</script>");
+                }
             }
             else
             {

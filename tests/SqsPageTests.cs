@@ -20,7 +20,7 @@ namespace SampleSQSS3.Tests
             return page.Options.SingleOrDefault(url => url.EndsWith("/" + name));
         }
 
-        string Received => page.Matches(@"<textarea[^>]*>\s*([^<]*)</textarea>").Single();
+        string Received => page.Matches(@"<textarea[^>]*>\s*([^<]*?)\s*</textarea>").Single();
 
         int StandInCount(string url)
         {
@@ -42,15 +42,15 @@ namespace SampleSQSS3.Tests
         }
 
         [Fact]
-        public void ShowQueues_ListsOnlyQueuesWhoseNameStartsWithZ()
+        public void ShowQueues_ListsEveryQueue()
         {
-            string listed = NewName("Z"), unlisted = NewName("A");
-            Create(listed);
-            Assert.Null(Create(unlisted));
+            string first = NewName("Z"), second = NewName("A");
+            Create(first);
+            Assert.NotNull(Create(second));
             var fresh = new Browser("SQSSample.aspx");
             fresh.Post("btnShowQueues");
-            Assert.Contains(fresh.Options, url => url.EndsWith("/" + listed));
-            Assert.DoesNotContain(fresh.Options, url => url.EndsWith("/" + unlisted));
+            Assert.Contains(fresh.Options, url => url.EndsWith("/" + first));
+            Assert.Contains(fresh.Options, url => url.EndsWith("/" + second));
         }
 
         [Fact]
@@ -87,10 +87,13 @@ namespace SampleSQSS3.Tests
         }
 
         [Fact]
-        public void DeleteMessage_DeletesTheReceivedMessage()
+        public void DeleteMessage_DeletesEveryReceivedMessage_OrAsksToReceiveFirst()
         {
             var url = Create(NewName("Z"));
+            page.Post("btnDeleteMessage", ("QueuesList", url));
+            Assert.Equal("Please receive Messages from Queue first.", page.Alerts.Single());
             page.Post("btnSendMessage", ("QueuesList", url), ("txtMessage", "hello"));
+            page.Post("btnSendMessage", ("QueuesList", url), ("txtMessage", "world"));
             page.Post("btnReceiveMessages", ("QueuesList", url));
             page.Post("btnDeleteMessage", ("QueuesList", url));
             Assert.Equal("Message Deleted Successfully!", page.Alerts.Single());
