@@ -37,20 +37,25 @@ namespace SampleSQSS3
                     CannedACL = S3CannedACL.PublicRead
                 };
 
-                //Invoke Put Object Using S3 Client
-                PutObjectResponse _Response = s3Client.PutObject(_Request);
-                if (_Response.ETag != null)
+                try
                 {
-                    //Get ETag and VersionId of the files uploaded on S3
-                    string _ETag = _Response.ETag;
-                    string _VersionId = _Response.VersionId;
-                    Response.Write("<script>alert('File uploaded to S3 Bucket Successfully.');</script>");
+                    //Invoke Put Object Using S3 Client
+                    PutObjectResponse _Response = s3Client.PutObject(_Request);
+                    if (_Response.ETag != null)
+                    {
+                        //Get ETag and VersionId of the files uploaded on S3
+                        string _ETag = _Response.ETag;
+                        string _VersionId = _Response.VersionId;
+                        Response.Write("<script>alert('File uploaded to S3 Bucket Successfully.');</script>");
+                    }
                 }
-
-                //Delete the File from File server
-                if (File.Exists(_PathToSave))
+                finally
                 {
-                    File.Delete(_PathToSave);
+                    //Delete the File from File server
+                    if (File.Exists(_PathToSave))
+                    {
+                        File.Delete(_PathToSave);
+                    }
                 }
             }
 
@@ -78,29 +83,29 @@ namespace SampleSQSS3
                 case "png":
                     _ContentType = "image/png";
                     break;
-                case "plain":
+                case "txt":
                     _ContentType = "text/plain";
                     break;
                 case "rtf":
                     _ContentType = "text/rtf";
                     break;
-                case "msword":
+                case "doc":
                     _ContentType = "application/msword";
                     break;
                 case "zip":
                     _ContentType = "application/zip";
                     break;
-                case "mpeg":
+                case "mp3":
                     _ContentType = "audio/mpeg";
                     break;
                 case "pdf":
                     _ContentType = "application/pdf";
                     break;
-                case "xgzip":
+                case "gz":
                     _ContentType = "application/x-gzip";
                     break;
-                case "xcompressed":
-                    _ContentType = "applicatoin/x-compressed";
+                case "tgz":
+                    _ContentType = "application/x-compressed";
                     break;
             }
             return _ContentType;
@@ -113,7 +118,7 @@ namespace SampleSQSS3
             string _ETag = txtEtag.Text;
             
             //Get the File extension
-            string _FileExtension = _FileName.Substring(_FileName.LastIndexOf("."));
+            string _FileExtension = Path.GetExtension(_FileName);
             //Specify the path where the file to be download 
             string _DownloadFolder = Path.GetFullPath(Server.MapPath("S3FilesDownload")).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
             string _PathToDownload = Path.GetFullPath(_DownloadFolder + "\\" + _FileName);

@@ -27,7 +27,7 @@ namespace SampleSQSS3.Tests
 
         public void Post(string button, params (string Name, string Value)[] fields) => Post(button, fields, null, null);
 
-        public void Post(string button, (string Name, string Value)[] fields, string fileName, byte[] file)
+        public void Post(string button, (string Name, string Value)[] fields, string fileName, byte[] file, bool succeeds = true)
         {
             var form = new MultipartFormDataContent();
             foreach (Match m in Regex.Matches(Html, "<input type=\"hidden\" name=\"([^\"]*)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
@@ -38,7 +38,7 @@ namespace SampleSQSS3.Tests
                 form.Add(new ByteArrayContent(file), "fileUpload", fileName);
             var response = Http.PostAsync(Site + page, form).Result;
             Html = response.Content.ReadAsStringAsync().Result;
-            Xunit.Assert.True(response.IsSuccessStatusCode, Html);
+            Xunit.Assert.True(response.IsSuccessStatusCode == succeeds, Html);
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace SampleSQSS3.Tests
@@ -29,6 +30,24 @@ namespace SampleSQSS3.Tests
             Assert.Equal("image/png", stored.Content.Headers.ContentType.MediaType);
             Assert.Equal(Png, stored.Content.ReadAsByteArrayAsync().Result);
             Assert.Equal(new[] { ".gitignore" }, Directory.GetFiles(UploadFolder).Select(Path.GetFileName));
+        }
+
+        [Fact]
+        public void Upload_LeavesNoFileInTheFolderWhenThePutFails()
+        {
+            var bucket = Browser.Aws + "sample-files-bucket";
+            foreach (Match key in Regex.Matches(page.Http.GetStringAsync(bucket).Result, "<Key>([^<]*)</Key>"))
+                page.Http.DeleteAsync(bucket + "/" + key.Groups[1].Value).Wait();
+            page.Http.DeleteAsync(bucket).Wait();
+            try
+            {
+                page.Post("btnUpload", new (string, string)[0], "failed.png", Png, false);
+                Assert.Equal(new[] { ".gitignore" }, Directory.GetFiles(UploadFolder).Select(Path.GetFileName));
+            }
+            finally
+            {
+                page.Http.PutAsync(bucket, null).Wait();
+            }
         }
 
         [Fact]
