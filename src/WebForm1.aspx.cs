@@ -21,11 +21,11 @@ namespace SampleSQSS3
             {
                 //Upload File to File Server first
                 string _PathToSave = Server.MapPath("S3FilesUpload") + "\\" + fileUpload.FileName;
-                string _ContentType = fileUpload.FileName.Substring(fileUpload.FileName.LastIndexOf(".") + 1);
+                string _FileExtension = fileUpload.FileName.Substring(fileUpload.FileName.LastIndexOf(".") + 1);
                 fileUpload.SaveAs(_PathToSave);
 
                 //Get File Content Type
-                string _FileContentType = GetContentType(_ContentType);
+                string _FileContentType = GetContentType(_FileExtension);
 
                 //Set Put Object Request object to Set S3 Object Parameters
                 PutObjectRequest _Request = new PutObjectRequest()
