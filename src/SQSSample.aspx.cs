@@ -38,7 +38,7 @@ namespace SampleSQSS3
         {
             if (QueuesList.SelectedIndex > -1)
             {
-                string _QueueUrl = QueuesList.SelectedItem.Value.ToString();
+                string _QueueUrl = QueuesList.SelectedItem.Value;
                 //Delete Queue
                 DeleteQueueResponse deleteQResponse = new DeleteQueueResponse();
                 deleteQResponse = objClient.DeleteQueue(new DeleteQueueRequest { QueueUrl = _QueueUrl });
@@ -73,7 +73,7 @@ namespace SampleSQSS3
             {
                 if (!string.IsNullOrEmpty(txtMessage.Text))
                 {
-                    string _QueueUrl = QueuesList.SelectedItem.Value.ToString();
+                    string _QueueUrl = QueuesList.SelectedItem.Value;
 
                     //Send Message
                     objClient.SendMessage(new SendMessageRequest { MessageBody = txtMessage.Text, QueueUrl = _QueueUrl });
@@ -99,7 +99,7 @@ namespace SampleSQSS3
             {
                 
                 string receivedMessages = string.Empty;
-                string _QueueUrl = QueuesList.SelectedItem.Value.ToString();
+                string _QueueUrl = QueuesList.SelectedItem.Value;
             
             //Receive Message
             ReceiveMessageResponse ReceiveMessageResponse = new ReceiveMessageResponse();
@@ -128,7 +128,7 @@ namespace SampleSQSS3
         {
             if (QueuesList.SelectedIndex > -1)
             {
-                string _QueueUrl = QueuesList.SelectedItem.Value.ToString();
+                string _QueueUrl = QueuesList.SelectedItem.Value;
                 List<string> _ReceiptHandles = Session["MessageReceiptHandle"] as List<string>;
                 if (_ReceiptHandles != null && _ReceiptHandles.Count > 0)
                 {
