@@ -26,8 +26,7 @@ namespace SampleSQSS3
         protected void btnCreate_Click(object sender, EventArgs e)
         {
             //Create Queue
-            CreateQueueResponse createQResponse = new CreateQueueResponse();
-            createQResponse = objClient.CreateQueue(new CreateQueueRequest { QueueName = txtQueueName.Text });
+            objClient.CreateQueue(new CreateQueueRequest { QueueName = txtQueueName.Text });
             Response.Write("<script>alert('Queue Creation Request sent. It may take few seconds to Create Queue.');</script>");
             DisplayQueues();
         }
@@ -40,8 +39,7 @@ namespace SampleSQSS3
             {
                 string _QueueUrl = QueuesList.SelectedItem.Value;
                 //Delete Queue
-                DeleteQueueResponse deleteQResponse = new DeleteQueueResponse();
-                deleteQResponse = objClient.DeleteQueue(new DeleteQueueRequest { QueueUrl = _QueueUrl });
+                objClient.DeleteQueue(new DeleteQueueRequest { QueueUrl = _QueueUrl });
                 DisplayQueues();
                 Response.Write("<script>alert('Queue Deletion Request sent. It may take few seconds to Delete Queue.');</script>");
             }
@@ -132,10 +130,9 @@ namespace SampleSQSS3
                 List<string> _ReceiptHandles = Session["MessageReceiptHandle"] as List<string>;
                 if (_ReceiptHandles != null && _ReceiptHandles.Count > 0)
                 {
-                    //Delete Messages
-                    DeleteMessageResponse deleteMessageResponse = new DeleteMessageResponse();
+                    //Delete Message
                     foreach (string _ReceiptHandle in _ReceiptHandles)
-                        deleteMessageResponse = objClient.DeleteMessage(new DeleteMessageRequest { QueueUrl = _QueueUrl, ReceiptHandle = _ReceiptHandle });
+                        objClient.DeleteMessage(new DeleteMessageRequest { QueueUrl = _QueueUrl, ReceiptHandle = _ReceiptHandle });
                     Response.Write("<script>alert('Message Deleted Successfully!');</script>");
                     txtReceivedMessage.Text = string.Empty;
                 }
